@@ -12,9 +12,7 @@ using Act.Framework;
 using Act.Framework.Companies;
 using Act.Framework.ComponentModel;
 using Act.Framework.Contacts;
-using Act.Framework.MutableEntities;
 using Act.Shared.Collections;
-using Act.Framework.Entities;
 
 namespace PriteTia.ACTCommon
 {
@@ -176,6 +174,7 @@ namespace PriteTia.ACTCommon
 					// The debug log is set up only after every parameter parsed, so a bad value
 					// leaves the debug settings as they were.
 					CsDebug.SetDebugFPath(m_sDebugPath);
+					CsDebug.SetDebugFName(m_sDebugFile);
 					CsDebug.SetDebugLogLevel(m_nDebugLevel);
 					CsDebug.EnableDebugLog(m_bEnableDebug);
 

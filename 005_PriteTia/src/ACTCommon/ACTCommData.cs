@@ -1,4 +1,3 @@
-using Act;
 
 namespace PriteTia.ACTCommon
 {

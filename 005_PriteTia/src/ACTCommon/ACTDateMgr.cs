@@ -179,6 +179,7 @@ namespace PriteTia.ACTCommon
 				m_bEnableDebug = (System.Convert.ToInt32(m_pParamFile.GetParam(ACTParamFile.ACT_PARAM_DEBUGENABLE))==0) ? false : true;
 
 				CsDebug.SetDebugFPath( m_sDebugPath );
+				CsDebug.SetDebugFName( m_sDebugFile );
 				CsDebug.SetDebugLogLevel( m_nDebugLevel );
 				CsDebug.EnableDebugLog( m_bEnableDebug );
 				return true;
@@ -555,6 +556,8 @@ namespace PriteTia.ACTCommon
 						rspec.Modifier = (ActivityRecurModifier)pRec.RecurModifier;
 						rspec.Month = pRec.RecurMonth;
 						rspec.Period = (ActivityRecurPeriod)pRec.RecurPeriod;
+
+						pActivity.SetRecurSpecValues( rspec );
 					}
 				}
 			}
@@ -567,8 +570,7 @@ namespace PriteTia.ACTCommon
 		}
 
 		/// <summary>
-		/// Same rules as UpdateActivityByRec, but for a new activity template, which receives the
-		/// recurrence through SetRecurSpecValues.
+		/// Same rules as UpdateActivityByRec, but for a new activity template.
 		/// </summary>
 		public bool UpdateActivityTempByRec(ActivityTemplate pActivity, ACTDateRec pRec)
 		{

@@ -4,12 +4,9 @@ using System.Windows.Forms;
 
 using Act.Framework;
 using Act.Framework.Notes;
-using Act.Framework.Synchronization;
 using Act.Framework.ComponentModel;
 using Act.Framework.Activities;
 using Act.Framework.Lookups;
-using Act.Framework.Sales;
-using Act.Framework.Sales.Billables;
 using Act.Framework.Contacts;
 
 
@@ -180,8 +177,6 @@ namespace PriteTia.ACTCommon
                 pFile.ReadString(ref m_sManageUserName);
                 pFile.ReadString(ref m_sNoteText);
 
-                // IsPrivate is written by SaveToFile as well, but SaveToDB never applies it when
-                // it creates a note.
                 pFile.ReadBool(ref m_bIsPrivate);
                 pFile.ReadDouble(ref m_dblCreateDate);
                 pFile.ReadDouble(ref m_dblEditDate);
@@ -252,6 +247,7 @@ namespace PriteTia.ACTCommon
                 m_bEnableDebug = (Convert.ToInt32(m_pParamFile.GetParam(ACTParamFile.ACT_PARAM_DEBUGENABLE)) == 0) ? false : true;
 
                 CsDebug.SetDebugFPath(m_sDebugPath);
+                CsDebug.SetDebugFName(m_sDebugFile);
                 CsDebug.SetDebugLogLevel(m_nDebugLevel);
                 CsDebug.EnableDebugLog(m_bEnableDebug);
 
@@ -487,8 +483,9 @@ namespace PriteTia.ACTCommon
                 for (i = 0; i < m_alData.Count; i++)
                 {
                     ACTNoteRec pRec = (ACTNoteRec)GetRecord(i);
-                    // Only write-type records with status new create a note. Modified records are
-                    // only logged, and every other combination is ignored.
+                    // Only write-type records act: status new creates a note, status modified
+                    // replaces the text of the note with the record's ID. Every other combination
+                    // is ignored.
                     if (pRec.Type == ACTCommData.ACT_RECTYPE_WRITE)
                     {
                         if (pRec.Status == ACTCommData.ACT_STATUS_NEW)
@@ -504,13 +501,13 @@ namespace PriteTia.ACTCommon
                                 return false;
                             }
 
-                            // The note is always a user note, dated with the current time and
-                            // created as not private. The record's dates, ID, user names and
-                            // IsPrivate flag are not used.
+                            // The note is always a user note, dated with the current time, private
+                            // as the record says. The record's dates, ID and user names are not
+                            // used.
                             Note pNote = m_pFramework.Notes.CreateNote(new NoteType(SystemNoteType.User), 
                                                                                     pRec.NoteText,  
                                                                                     System.DateTime.Now, 
-                                                                                    false, 
+                                                                                    pRec.IsPrivate, 
                                                                                     pContact);
                             if (pNote != null)
                             {
@@ -527,6 +524,29 @@ namespace PriteTia.ACTCommon
                         else if (pRec.Status == ACTCommData.ACT_STATUS_MODIFIED)
                         {
                             CsDebug.LogMsg("Found a modified record. Update the related values.", "ACTNoteMgr.SaveToDB");
+                            // The note is looked for among the notes of the user's contact
+                            Contact pContact = GetContactByName(m_sUser);
+                            Note pNote = null;
+                            if (pContact != null)
+                            {
+                                NoteList pNoteList = m_pFramework.Notes.GetNotes(null, pContact);
+                                for (int j = 0; j < pNoteList.Count; j++)
+                                {
+                                    if (pNoteList[j].ID == new Guid(pRec.ID))
+                                    {
+                                        pNote = pNoteList[j];
+                                    }
+                                }
+                            }
+                            if (UpdateNoteByRec(pNote, pRec))
+                            {
+                                pNote.Update();
+                                CsDebug.LogMsg("Record values are updated successfully.", "ACTNoteMgr.SaveToDB");
+                            }
+                            else
+                            {
+                                CsDebug.LogError("Can not find the corresponding record. ID = " + pRec.ID, "ACTNoteMgr.SaveToDB");
+                            }
                         }
                     }
                 }

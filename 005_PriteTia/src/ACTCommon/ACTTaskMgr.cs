@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.IO;
 using Act.Framework;
-using Act.Shared;
 using Act.Shared.Collections;
 using Act.Framework.Activities;
 using Act.Framework.Opportunities;
 using Act.Framework.ComponentModel;
 using Act.Framework.ActivityAccessors;
-using Act.Framework.Exceptions;
 
 using PriteTia.Common;
 
@@ -219,6 +217,7 @@ namespace PriteTia.ACTCommon
 				// Debug settings are applied globally through CsDebug, so they affect all later
 				// logging in the process.
 				CsDebug.SetDebugFPath(m_sDebugPath);
+				CsDebug.SetDebugFName(m_sDebugFile);
 				CsDebug.SetDebugLogLevel(m_nDebugLevel);
 				CsDebug.EnableDebugLog(m_bEnableDebug);
 
@@ -447,72 +446,80 @@ namespace PriteTia.ACTCommon
 		/// </summary>
 		public bool LoadFromDB()
 		{
-			ReportStatus("Loading ACT! Todos, loging on ACT! database...");
-			CsDebug.LogMsg("Loading ACT! Todos, loging on ACT! database...", "ACTTaskMgr.LoadFromDB");
-			// LogOn is not wrapped in a try, so a logon failure propagates out of Run without
-			// reaching the error file.
-			m_pFramework.LogOn(m_sPad, m_sUser, m_sPassword);
-			CsDebug.LogMsg("Logon database successfully.", "ACTTaskMgr.LoadFromDB");
-
-			ReportStatus("Retriving ACT! Todo Activity information...");
-			CsDebug.LogMsg("Retriving ACT! Todo Activity information...", "ACTTaskMgr.LoadFromDB");
-
-			// Calcualte time range: five years back and five years ahead
-			DateTime StartDate, EndDate;
-			// Example: run on 2 Mar of year Y covers 2 Mar Y-5 to 2 Mar Y+5; activities outside
-			// that window are never exported.
-			StartDate = DateTime.Now.AddYears(-5);
-			EndDate = DateTime.Now.AddYears(5);
-			ActivityList lst = m_pFramework.Activities.GetActivityList(null, null, StartDate, EndDate);
-			foreach (Activity act in lst)
+			try
 			{
-				// Copy value
-				ACTTaskRec rec = CreateRecByActivity(act);
-				if (rec != null)
-				{
-					AddRecord(rec);
-				}
-			}
-				
-			ReportStatus("Retriving ACT! Todo Activity information finished.");
-			CsDebug.LogMsg("Retrieving ACT! Todo Activity information finished.", "ACTTaskMgr.LoadFromDB");
+				ReportStatus("Loading ACT! Todos, loging on ACT! database...");
+				CsDebug.LogMsg("Loading ACT! Todos, loging on ACT! database...", "ACTTaskMgr.LoadFromDB");
+				m_pFramework.LogOn(m_sPad, m_sUser, m_sPassword);
+				CsDebug.LogMsg("Logon database successfully.", "ACTTaskMgr.LoadFromDB");
 
-			// Whether to include opportunity item
-			if (m_bOpp == true)
-			{
-				ReportStatus("Retrieving ACT! Opportunity information...");
+				ReportStatus("Retriving ACT! Todo Activity information...");
+				CsDebug.LogMsg("Retriving ACT! Todo Activity information...", "ACTTaskMgr.LoadFromDB");
 
-				// Get opportunity information
-				DBFieldDescriptor		pField = m_pFramework.Contacts.GetFieldDescriptor("TBL_OPPORTUNITY.NAME", true);
-				// Opportunities are converted into task records and appended after the to-dos,
-				// sorted by opportunity name.
-				OpportunityList lstOpps = m_pFramework.Opportunities.GetOpportunities(new Act.Shared.Collections.SortCriteria(pField, System.ComponentModel.ListSortDirection.Ascending));
-				foreach (Opportunity opp in lstOpps)
+				// Calcualte time range: five years back and five years ahead
+				DateTime StartDate, EndDate;
+				// Example: run on 2 Mar of year Y covers 2 Mar Y-5 to 2 Mar Y+5; activities outside
+				// that window are never exported.
+				StartDate = DateTime.Now.AddYears(-5);
+				EndDate = DateTime.Now.AddYears(5);
+				ActivityList lst = m_pFramework.Activities.GetActivityList(null, null, StartDate, EndDate);
+				foreach (Activity act in lst)
 				{
-					ACTOppRec	rec = new ACTOppRec();
+					// Copy value
+					ACTTaskRec rec = CreateRecByActivity(act);
 					if (rec != null)
 					{
-						if (rec.FromOppObj(opp) == true)
+						AddRecord(rec);
+					}
+				}
+				
+				ReportStatus("Retriving ACT! Todo Activity information finished.");
+				CsDebug.LogMsg("Retrieving ACT! Todo Activity information finished.", "ACTTaskMgr.LoadFromDB");
+
+				// Whether to include opportunity item
+				if (m_bOpp == true)
+				{
+					ReportStatus("Retrieving ACT! Opportunity information...");
+
+					// Get opportunity information
+					DBFieldDescriptor		pField = m_pFramework.Contacts.GetFieldDescriptor("TBL_OPPORTUNITY.NAME", true);
+					// Opportunities are converted into task records and appended after the to-dos,
+					// sorted by opportunity name.
+					OpportunityList lstOpps = m_pFramework.Opportunities.GetOpportunities(new Act.Shared.Collections.SortCriteria(pField, System.ComponentModel.ListSortDirection.Ascending));
+					foreach (Opportunity opp in lstOpps)
+					{
+						ACTOppRec	rec = new ACTOppRec();
+						if (rec != null)
 						{
-							// Create ACT task record and then save it
-							ACTTaskRec	trec = new ACTTaskRec();
-							if (trec != null)
+							if (rec.FromOppObj(opp) == true)
 							{
-								rec.ToTaskRec(ref trec, m_bOppNotes);
-								AddRecord(trec);
+								// Create ACT task record and then save it
+								ACTTaskRec	trec = new ACTTaskRec();
+								if (trec != null)
+								{
+									rec.ToTaskRec(ref trec, m_bOppNotes);
+									AddRecord(trec);
+								}
+							}
+							else
+							{
+								CsDebug.LogError("Failed to convert opportunity object information to record. Ignore this error.", "ACTTaskMgr.LoadFromDB");
 							}
 						}
 						else
 						{
-							CsDebug.LogError("Failed to convert opportunity object information to record. Ignore this error.", "ACTTaskMgr.LoadFromDB");
+							CsDebug.LogError("Failed to create opportunity record. Ignore this error.", "ACTTaskMgr.LoadFromDB");
 						}
 					}
-					else
-					{
-						CsDebug.LogError("Failed to create opportunity record. Ignore this error.", "ACTTaskMgr.LoadFromDB");
-					}
+					ReportStatus("Retrieving ACT! Opportunity information finished.");
 				}
-				ReportStatus("Retrieving ACT! Opportunity information finished.");
+			}
+			catch (System.Exception e) 
+			{
+				// A failed logon or read ends the load; the error file reports it.
+				ReportError(e.Message);
+				CsDebug.LogException(e, "Aborted", "ACTTaskMgr.LoadFromDB");
+				return false;
 			}
 
 			return true;
@@ -723,8 +730,6 @@ namespace PriteTia.ACTCommon
 						// If a recurring activity, update the recurring activity specification
 						if (pRec.RecurFreq > 0)
 						{
-							// Here the recurrence spec is built but not applied to the activity,
-							// unlike the template path which calls SetRecurSpecValues.
 							ActivityRecurSpec pSpec = new ActivityRecurSpec();
 							pSpec.Day = new ActivityRecurDay(pRec.RecurDay);
 							pSpec.DayType = (ActivityRecurDayType)pRec.RecurDayType;
@@ -733,6 +738,8 @@ namespace PriteTia.ACTCommon
 							pSpec.Modifier = (ActivityRecurModifier)pRec.RecurModifier;
 							pSpec.Month = pRec.RecurMonth;
 							pSpec.Period = (ActivityRecurPeriod)pRec.RecurPeriod;
+
+							pActivity.SetRecurSpecValues(pSpec);
 						}
 				}
 			}
