@@ -55,7 +55,7 @@ namespace Act.Framework
 		// The stored rows of one kind, in file order
 		internal IEnumerable<DbRow> Rows(string sKind)
 		{
-			return m_pDoc.Root.Elements(sKind).Select(e => new DbRow(this, e)).ToList();
+			return m_pDoc.Root.Elements(sKind).Select(e => new DbRow(this, e));
 		}
 
 		internal void Add(XElement pElem)
