@@ -181,19 +181,22 @@ namespace PriteTia.Tests
 		[Fact]
 		public void AFailedLogonIsReportedInTheErrorAndStatusFiles()
 		{
-			using (Work w = new Work())
+			foreach (Tuple<object, string> pCase in new[] { Tuple.Create<object, string>(new ACTTaskMgr(), "Todos"), Tuple.Create<object, string>(new ACTDateMgr(), "Calendar") })
 			{
-				ACTTaskMgr pMgr = new ACTTaskMgr();
-				pMgr.UpdateParams(w.Params(READ, w.m_sDir + "missing.xml"));
-				Assert.False(pMgr.Run());
-				string[] aLines = w.Error.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
-				Assert.Equal(3, aLines.Length);
-				Assert.Equal("[Error]", aLines[0]);
-				Assert.StartsWith("Error.1=", aLines[1]);
-				Assert.Contains("missing.xml", aLines[1]);
-				Assert.Equal("Error.Count=1", aLines[2]);
-				Assert.Equal("Loading ACT! Todos, loging on ACT! database...", w.Status.Trim());
-				Assert.False(File.Exists(w.Exchange));
+				using (Work w = new Work())
+				{
+					dynamic pMgr = pCase.Item1;
+					pMgr.UpdateParams(w.Params(READ, w.m_sDir + "missing.xml"));
+					Assert.False(pMgr.Run());
+					string[] aLines = w.Error.Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
+					Assert.Equal(3, aLines.Length);
+					Assert.Equal("[Error]", aLines[0]);
+					Assert.StartsWith("Error.1=", aLines[1]);
+					Assert.Contains("missing.xml", aLines[1]);
+					Assert.Equal("Error.Count=1", aLines[2]);
+					Assert.Equal("Loading ACT! " + pCase.Item2 + ", loging on ACT! database...", w.Status.Trim());
+					Assert.False(File.Exists(w.Exchange));
+				}
 			}
 		}
 

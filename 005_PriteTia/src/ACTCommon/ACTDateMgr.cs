@@ -371,6 +371,7 @@ namespace PriteTia.ACTCommon
 			}
 			catch (Exception ex)
 			{
+				ReportError(ex.Message);
 				CsDebug.LogExceptionAndStackTrace(ex, "Aborted", "ACTDateMgr.LoadFromDB");
 				return false;
 			}
