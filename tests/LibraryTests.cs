@@ -2,6 +2,7 @@
 // and exchange files, RTF to text, the opportunity lines and the duplicate rule of AddRecord.
 using System;
 using PriteTia.ACTCommon;
+using PriteTia.Common;
 using Xunit;
 
 namespace PriteTia.Tests
@@ -44,6 +45,20 @@ namespace PriteTia.Tests
 				pIn.ClearAll();
 				Assert.Equal(0, pIn.Count);
 				Assert.False(pIn.LoadFromFile(w.m_sDir + "missing.dat"));
+				// A full disk fails the save
+				Assert.False(pIn.SaveToFile("/dev/full"));
+
+				// An empty string read into a used variable empties it
+				CsBinFile pFile = new CsBinFile();
+				pFile.Open(w.Exchange, CsBinFile.OPEN_MODE_WRITE);
+				pFile.WriteString("x");
+				pFile.WriteString("");
+				pFile.Close();
+				string sValue = null;
+				pFile.Open(w.Exchange, CsBinFile.OPEN_MODE_READ);
+				Assert.True(pFile.ReadString(ref sValue) && pFile.ReadString(ref sValue));
+				Assert.Equal("", sValue);
+				pFile.Close();
 			}
 		}
 
@@ -65,13 +80,15 @@ namespace PriteTia.Tests
 		[Fact]
 		public void AddRecordDropsOnlyAnAdjacentDuplicate()
 		{
+			// Two to-dos of one subject are both kept; the next occurrence of a recurring one is not
 			ACTTaskMgr pTasks = new ACTTaskMgr();
 			pTasks.AddRecord(new ACTTaskRec { Name = "A" });
 			pTasks.AddRecord(new ACTTaskRec { Name = "A" });
-			pTasks.AddRecord(new ACTTaskRec { Name = "A", RecurPeriod = 1 });
-			pTasks.AddRecord(new ACTTaskRec { Name = "B", RecurPeriod = 1 });
-			pTasks.AddRecord(new ACTTaskRec { Name = "A", RecurPeriod = 1 });
-			Assert.Equal(4, pTasks.Count);
+			pTasks.AddRecord(new ACTTaskRec { Name = "A", RecurFreq = 1, RecurPeriod = 1 });
+			pTasks.AddRecord(new ACTTaskRec { Name = "A", RecurFreq = 1, RecurPeriod = 1 });
+			pTasks.AddRecord(new ACTTaskRec { Name = "B", RecurFreq = 1, RecurPeriod = 1 });
+			pTasks.AddRecord(new ACTTaskRec { Name = "A", RecurFreq = 1, RecurPeriod = 1 });
+			Assert.Equal(5, pTasks.Count);
 
 			// A calendar record is a duplicate only at the same start time too
 			ACTDateMgr pDates = new ACTDateMgr();

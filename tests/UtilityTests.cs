@@ -201,7 +201,7 @@ namespace PriteTia.Tests
 		}
 
 		[Fact]
-		public void AMissingExchangeFileInWriteModeChangesNothing()
+		public void AMissingOrTruncatedExchangeFileInWriteModeChangesNothing()
 		{
 			using (Work w = new Work())
 			{
@@ -210,6 +210,16 @@ namespace PriteTia.Tests
 				pMgr.UpdateParams(w.Params(WRITE));
 				Assert.False(pMgr.Run());
 				Assert.EndsWith("Error.Count=0", w.Error.Trim());
+				Assert.Equal(sBefore, File.ReadAllText(w.m_sDb));
+
+				// A new note whose record lacks its last bytes
+				ACTNoteMgr pNotes = new ACTNoteMgr();
+				pNotes.AddRecord(new ACTNoteRec { Type = ACTCommData.ACT_RECTYPE_WRITE, Status = ACTCommData.ACT_STATUS_NEW, NoteText = "Call the bank." });
+				pNotes.SaveToFile(w.Exchange);
+				byte[] aBytes = File.ReadAllBytes(w.Exchange);
+				File.WriteAllBytes(w.Exchange, aBytes.Take(aBytes.Length - 4).ToArray());
+				pNotes.UpdateParams(w.Params(WRITE));
+				Assert.False(pNotes.Run());
 				Assert.Equal(sBefore, File.ReadAllText(w.m_sDb));
 			}
 		}

@@ -217,9 +217,12 @@ namespace PriteTia.ACTCommon
 				for(i = 0; i < nRecCount; i++)
 				{
 					ACTAddrRec pRec = new ACTAddrRec();
-					// ReadFromFile's result is not checked, so a short or damaged file can still
-					// add records.
-					pRec.ReadFromFile(m_pFile);
+					// A short or damaged file fails the whole load, so nothing is saved.
+					if(pRec.ReadFromFile(m_pFile) == false)
+					{
+						m_pFile.Close();
+						return false;
+					}
 
 					AddRecord(pRec);
 				}
@@ -257,9 +260,7 @@ namespace PriteTia.ACTCommon
 					}
 				}
 
-				m_pFile.Close();
-
-				return true;
+				return m_pFile.Close();
 			}
 			else
 			{
@@ -359,10 +360,12 @@ namespace PriteTia.ACTCommon
 				pACTContactList = m_pFramework.Contacts.GetContacts(new SortCriteria[] { new SortCriteria(pFD, ListSortDirection.Ascending) });
 				for(i = 0; i < pACTContactList.Count; i++)
 				{
-					// CreateRecByContact returns null on a failure, and that null is still added
-					// to the list.
+					// CreateRecByContact returns null on a failure, and that contact is left out.
 					pContact = CreateRecByContact(pACTContactList[i]);
-					AddRecord(pContact);
+					if(pContact != null)
+					{
+						AddRecord(pContact);
+					}
 				}
 				ReportStatus("Loading ACT! Contacts information finished.");
 			}

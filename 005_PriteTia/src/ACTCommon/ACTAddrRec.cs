@@ -328,8 +328,12 @@ namespace PriteTia.ACTCommon
 				pFile.ReadString(ref m_sSecondaryWebsite);
 				pFile.ReadString(ref m_sSecondaryCategory);
 				// This flag is the last value in a record. Reading several records from one file
-				// depends on each read stopping exactly here.
-				pFile.ReadBool(ref m_bSecondaryPrivate);
+				// depends on each read stopping exactly here. A failed read leaves the file at its
+				// end, so a record that fails part way fails this read too.
+				if(pFile.ReadBool(ref m_bSecondaryPrivate) == false)
+				{
+					return false;
+				}
 			}
 			catch (Exception eIn)
 			{
@@ -338,8 +342,7 @@ namespace PriteTia.ACTCommon
 				CsDebug.LogExceptionAndStackTrace(eIn, "Aborted", "ACTAddrRec.ReadFromFile");	
 				return false;
 			}
-			// True means every field was read without an exception. It does not check that the
-			// values make sense.
+			// True means every field was read. It does not check that the values make sense.
 			return true;
 		}
 

@@ -189,7 +189,12 @@ namespace PriteTia.ACTCommon
 				pFile.ReadInt32( ref m_nRecurPeriod );
 				pFile.ReadDouble( ref m_dblRecurEndDate );
 				pFile.ReadBool( ref m_bIsPrivate );
-				pFile.ReadBool( ref m_bIsTimeless );
+				// A failed read leaves the file at its end, so a record that fails part way fails
+				// its last read too.
+				if( pFile.ReadBool( ref m_bIsTimeless ) == false )
+				{
+					return false;
+				}
 			}
 			catch( Exception ex )
 			{

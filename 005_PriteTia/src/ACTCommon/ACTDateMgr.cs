@@ -217,9 +217,12 @@ namespace PriteTia.ACTCommon
 				{
 					ACTDateRec rec = new ACTDateRec();
 
-					// A record that fails to read is still added, carrying whatever fields were
-					// set before the failure.
-					rec.ReadFromFile(m_pFile);
+					// A record that fails to read fails the whole load, so nothing is saved.
+					if (rec.ReadFromFile(m_pFile) == false)
+					{
+						m_pFile.Close();
+						return false;
+					}
 					AddRecord(rec);
 				}
 
@@ -255,8 +258,7 @@ namespace PriteTia.ACTCommon
 					}
 				}
 
-				m_pFile.Close();
-				return true;
+				return m_pFile.Close();
 			}
 
 			CsDebug.LogError("Failed to open file: " + sFile, "ACTDateMgr.SaveToFile");
@@ -405,10 +407,13 @@ namespace PriteTia.ACTCommon
 							if (pNewActT != null)
 							{
 								pNewActT.ActivityContacts.Add(m_pFramework.Contacts.GetMyRecord());
-								UpdateActivityTempByRec(pNewActT, rec);
-								pNewActT.Update();
+								// An activity whose values could not all be set is not saved
+								if (UpdateActivityTempByRec(pNewActT, rec))
+								{
+									pNewActT.Update();
 
-								CsDebug.LogMsg("New record created and updated successfully.", "ACTDateMgr.SaveToDB");
+									CsDebug.LogMsg("New record created and updated successfully.", "ACTDateMgr.SaveToDB");
+								}
 							}
 							else
 							{
@@ -429,8 +434,11 @@ namespace PriteTia.ACTCommon
 					
 								if (pActivity != null)
 								{
-									UpdateActivityByRec(pActivity, rec);
-									pActivity.Update();
+									// An activity whose values could not all be set is not saved
+									if (UpdateActivityByRec(pActivity, rec))
+									{
+										pActivity.Update();
+									}
 								}
 							}
 						}

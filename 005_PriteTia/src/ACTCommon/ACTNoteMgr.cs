@@ -179,7 +179,12 @@ namespace PriteTia.ACTCommon
 
                 pFile.ReadBool(ref m_bIsPrivate);
                 pFile.ReadDouble(ref m_dblCreateDate);
-                pFile.ReadDouble(ref m_dblEditDate);
+                // A failed read leaves the file at its end, so a record that fails part way
+                // fails its last read too.
+                if (pFile.ReadDouble(ref m_dblEditDate) == false)
+                {
+                    return false;
+                }
 			}
 			catch(Exception e)
 			{
@@ -278,9 +283,12 @@ namespace PriteTia.ACTCommon
 				for(i=0; i<nCount; i++)
 				{
 					ACTNoteRec pRec = new ACTNoteRec();
-					// The result of ReadFromFile is not checked, so a record that failed part way
-					// is still added with whatever fields it had read.
-					pRec.ReadFromFile(m_pFile);
+					// A record that fails part way fails the whole load, so nothing is saved
+					if (pRec.ReadFromFile(m_pFile) == false)
+					{
+						m_pFile.Close();
+						return false;
+					}
 
 					AddRecord(pRec);
 				}
@@ -298,7 +306,8 @@ namespace PriteTia.ACTCommon
 				int i;
 				int nCount=m_alData.Count;
 				// The count is taken before the loop, and null entries are skipped without being
-				// written. The header count is therefore only exact when the list holds no nulls.
+				// written. The header count is therefore only exact when the list holds no nulls,
+				// which LoadFromDB never adds.
 				m_pFile.WriteInt32(nCount);
 				for(i=0; i<nCount; i++)
 				{
@@ -308,8 +317,7 @@ namespace PriteTia.ACTCommon
 						pRec.SaveToFile(m_pFile);
 					}
 				}
-				m_pFile.Close();
-				return true;
+				return m_pFile.Close();
 			}
 			return false;
 		}
@@ -448,10 +456,12 @@ namespace PriteTia.ACTCommon
                 for (i = 0; i < pNoteList.Count; i++)
                 {
                     ACTNoteRec pRec = CreateRecByNote(pNoteList[i]);
-                    // CreateRecByNote returns null on a conversion error, and that null is still
-                    // added. SaveToFile later skips it, so the written count can exceed the
-                    // records actually written.
-                    AddRecord(pRec);
+                    // CreateRecByNote returns null on a conversion error, and that note is left
+                    // out.
+                    if (pRec != null)
+                    {
+                        AddRecord(pRec);
+                    }
                 }
 
                 ReportStatus("Loading ACT! Notes records successfully.");
@@ -616,9 +626,11 @@ namespace PriteTia.ACTCommon
         {
             // A RichTextBox converts RTF to plain text: Rtf parses the markup, and Text returns
             // the text without formatting. Invalid RTF makes the Rtf setter throw.
-            RichTextBox rtBox = new RichTextBox();
-            rtBox.Rtf = rtf;
-            return rtBox.Text;
+            using (RichTextBox rtBox = new RichTextBox())
+            {
+                rtBox.Rtf = rtf;
+                return rtBox.Text;
+            }
         }
     }
 }

@@ -255,8 +255,8 @@ namespace PriteTia.ACTCommon
 				int				i;
 				ACTTaskRec	pRec;
 
-				// Count stays 0 if the read fails, so an empty or short file loads no records but
-				// still returns true.
+				// Count stays 0 if the read fails, so an empty file loads no records but still
+				// returns true.
 				int nNum = 0;
 				// Read number of records
 				m_pFile.ReadInt32(ref nNum);
@@ -266,8 +266,13 @@ namespace PriteTia.ACTCommon
 					// Create a new record instance
 					pRec = new ACTTaskRec();
 
-					// Read record data from file
-					pRec.ReadFromFile(m_pFile);
+					// Read record data from file; a record that fails part way fails the whole
+					// load, so nothing is saved
+					if (pRec.ReadFromFile(m_pFile) == false)
+					{
+						m_pFile.Close();
+						return false;
+					}
 					// Save the record to store
 					AddRecord(pRec);
 				}
@@ -313,9 +318,8 @@ namespace PriteTia.ACTCommon
 					}
 				}
 
-				// Close the opened file
-				m_pFile.Close();
-				return true;
+				// Close the opened file; a failed flush means the file is incomplete
+				return m_pFile.Close();
 			}
 
 			CsDebug.LogError("Failed to open file: " + sFile, "ACTTaskMgr.SaveToFile");
@@ -340,8 +344,10 @@ namespace PriteTia.ACTCommon
 			{
 				// Only the last stored record is compared, so duplicates are caught only when
 				// adjacent, as happens with consecutive occurrences of one recurring activity.
+				// Only a recurring record is compared, so distinct to-dos that share a subject
+				// are all kept.
 				ACTTaskRec rec0 = (ACTTaskRec)m_alData[m_alData.Count - 1];
-				if ((rec0 != null) && 
+				if ((rec0 != null) && (rec.RecurFreq > 0) &&
 					(rec.Name.CompareTo(rec0.Name) == 0) && 
 					(rec.RecurPeriod == rec0.RecurPeriod))
 				{
@@ -560,10 +566,12 @@ namespace PriteTia.ACTCommon
 								// New to-dos are linked to the logged-on user's own contact
 								// record.
 								pAct.ActivityContacts.Add(m_pFramework.Contacts.GetMyRecord());
-								// Update task
-								UpdateActivityTempByRec(pAct, pRec);
-								pAct.Update();
-								CsDebug.LogMsg("Values are updated successfully.", "ACTTaskMgr.SaveToDB");
+								// Update task; one whose values could not all be set is not saved
+								if (UpdateActivityTempByRec(pAct, pRec) == true)
+								{
+									pAct.Update();
+									CsDebug.LogMsg("Values are updated successfully.", "ACTTaskMgr.SaveToDB");
+								}
 							}
 						}
 						else if (pRec.Status == ACTCommData.ACT_STATUS_MODIFIED)
@@ -580,10 +588,12 @@ namespace PriteTia.ACTCommon
 							}
 							if (pAct != null)
 							{
-								// Update task
-								UpdateActivityByRec(pAct, pRec);
-								pAct.Update();
-								CsDebug.LogMsg("Record values are updated successfully.", "ACTTaskMgr.SaveToDB");
+								// Update task; one whose values could not all be set is not saved
+								if (UpdateActivityByRec(pAct, pRec) == true)
+								{
+									pAct.Update();
+									CsDebug.LogMsg("Record values are updated successfully.", "ACTTaskMgr.SaveToDB");
+								}
 							}
 							else
 							{

@@ -90,7 +90,12 @@ namespace PriteTia.ACTCommon
                 // record length; changing one type changes every later offset.
                 pFile.ReadBool(ref m_bIsPrivate);
                 pFile.ReadDouble(ref m_dblDueDate);
-                pFile.ReadBool(ref m_bIsCompleted);
+                // A failed read leaves the file at its end, so a record that fails part way
+                // fails its last read too.
+                if (pFile.ReadBool(ref m_bIsCompleted) == false)
+                {
+                    return false;
+                }
             }
             catch (Exception exc)
             {

@@ -74,9 +74,9 @@ namespace PriteTia.Common
 
 		//=========================================================================
 		/// <summary>
-		/// Close the opened file
+		/// Close the opened file; false when the buffered bytes could not be written
 		/// </summary>
-		public void Close()
+		public bool Close()
 		{
 			try
 			{
@@ -89,8 +89,16 @@ namespace PriteTia.Common
 				}
 				if (m_binWriter != null)
 				{
-					m_binWriter.Flush();
-					m_binWriter.Close();
+					try
+					{
+						m_binWriter.Flush();
+					}
+					finally
+					{
+						// Closing the writer closes its stream, which lets the file go even when
+						// a flush fails
+						m_binWriter.Close();
+					}
 					m_binWriter = null;
 				}
 				if (m_fs != null)
@@ -101,7 +109,12 @@ namespace PriteTia.Common
 			}
 			catch (System.Exception)
 			{
+				// The file is incomplete, e.g. on a full disk
+				m_binWriter = null;
+				m_fs = null;
+				return false;
 			}
+			return true;
 		}
 
 		//=========================================================================
@@ -173,13 +186,17 @@ namespace PriteTia.Common
 				}
 
 				byte[] bs;
-				// A zero or negative length leaves sValue unchanged, so callers see their previous
-				// value, not an empty string, for an empty field.
+				// A zero or negative length reads as an empty string.
+				sValue = string.Empty;
 				if (nLen > 0)
 				{
 					// ReadBytes returns fewer bytes at end of file without throwing, so a
-					// truncated file yields a shortened string.
+					// truncated file is a failed read.
 					bs = m_binReader.ReadBytes(nLen);
+					if (bs.Length < nLen)
+					{
+						return false;
+					}
 					sValue = new string(System.Text.Encoding.Default.GetChars(bs));
 				}
 			}
