@@ -97,8 +97,8 @@ namespace PriteTia.ACTCommon
 						// The value carries its own CRLF because the key pass used Write, not
 						// WriteLine.
 						string sData = "=" + sError + "\r\n";
-						byte[] nData = Encoding.Default.GetBytes(sData);
-						pBWriter.Write(nData);
+						byte[] bsData = Encoding.Default.GetBytes(sData);
+						pBWriter.Write(bsData);
 
 						pBWriter.Close();
 					}

@@ -256,7 +256,7 @@ namespace PriteTia.ACTCommon
 	 *		ACT_PARAM_USER			:	User name is used for logon
 	 *		ACT_PARAM_MODE			:	Mode that specify whether load records from ACT or save records to ACT
 	 *		ACT_PARAM_OUPTUTFILE	:	Output file name to save calendar records
-	 *		ACT_PARAM_OUPUTPATH		:	Output path to save output file name
+	 *		ACT_PARAM_OUTPUTPATH	:	Output path to save output file name
 	 */
 	public class ACTParamFile
 	{

@@ -360,9 +360,9 @@ namespace PriteTia.ACTCommon
 				DateTime dtEnd = DateTime.Now.AddYears(5);
 
 				ReportStatus("Retriving ACT! Calendar information...");
-				ActivityList actives = m_pFramework.Activities.GetActivityList(null, null, dtStart, dtEnd);
+				ActivityList pActList = m_pFramework.Activities.GetActivityList(null, null, dtStart, dtEnd);
 
-				foreach (Activity act in actives)
+				foreach (Activity act in pActList)
 				{
 					// CreateRecByActivity returns null on failure, and AddRecord ignores null, so
 					// a failing activity is skipped.

@@ -167,13 +167,13 @@ namespace PriteTia.ACTCommon
             {
                 //Open Date: [open date]
                 string sToReturn = "Open Date: ";
-                DateTime sDate = DateTime.FromOADate(m_dblOpenDate);
+                DateTime dtDate = DateTime.FromOADate(m_dblOpenDate);
                 
                 // Make sure date is before 2100
-                if (sDate.Year >= 2100)
+                if (dtDate.Year >= 2100)
                     return null;
 
-                sToReturn += sDate.ToShortDateString();
+                sToReturn += dtDate.ToShortDateString();
                 return sToReturn;
             }
             return null;
@@ -194,13 +194,13 @@ namespace PriteTia.ACTCommon
             {
                 //Estimated Close Date: [estimated close date]
                 string sToReturn = "Estimated Close Date: ";
-                DateTime sDate = DateTime.FromOADate(m_dblEstimatedCloseDate);
+                DateTime dtDate = DateTime.FromOADate(m_dblEstimatedCloseDate);
                 
                 // Make sure date is not greater than 2100
-                if (sDate.Year > 2100)
+                if (dtDate.Year > 2100)
                     return null;
 
-                sToReturn += sDate.ToShortDateString();
+                sToReturn += dtDate.ToShortDateString();
                 return sToReturn;
             }
             return null;
@@ -211,13 +211,13 @@ namespace PriteTia.ACTCommon
             {
                 //Actual Close Date: [actual close date]
                 string sToReturn = "Actual Close Date: ";
-                DateTime sDate = DateTime.FromOADate(m_dblActualCloseDate);
+                DateTime dtDate = DateTime.FromOADate(m_dblActualCloseDate);
                 
                 // Make sure date is before 2100
-                if (sDate.Year >= 2100)
+                if (dtDate.Year >= 2100)
                     return null;
 
-                sToReturn += sDate.ToShortDateString();
+                sToReturn += dtDate.ToShortDateString();
                 return sToReturn;
             }
             return null;
@@ -313,35 +313,35 @@ namespace PriteTia.ACTCommon
             if (bAddNote)
             {
                 //This note is exported in binary and the mobile client reads it. DO NOT CHANGE the format below!
-                string temp = pTaskRec.Details;
+                string sDetails = pTaskRec.Details;
                 //Adding Opportunity Information to Note
-                temp += "\r\n";
+                sDetails += "\r\n";
 
-                AddDetails(CompanyToString(), ref temp);
-                AddDetails(ContactNameToString(), ref temp);
-                AddDetails(ManagerNameToString(), ref temp);
-                AddDetails(AssociatesToString(), ref temp);
-                AddDetails(CompetitorToString(), ref temp);
-                AddDetails(ReasonToString(), ref temp);
-                AddDetails(ProcessNameToString(), ref temp);
-                AddDetails(StageToString(), ref temp);
+                AddDetails(CompanyToString(), ref sDetails);
+                AddDetails(ContactNameToString(), ref sDetails);
+                AddDetails(ManagerNameToString(), ref sDetails);
+                AddDetails(AssociatesToString(), ref sDetails);
+                AddDetails(CompetitorToString(), ref sDetails);
+                AddDetails(ReasonToString(), ref sDetails);
+                AddDetails(ProcessNameToString(), ref sDetails);
+                AddDetails(StageToString(), ref sDetails);
                 // Status is the only line that is always written, though a code other than 0 to 3
                 // gives just "Status: ".
-                AddDetails(OppStatusToString(), ref temp);
+                AddDetails(OppStatusToString(), ref sDetails);
 
-                AddDetails(OpenDateToString(), ref temp);
-                AddDetails(DaysOpenToString(), ref temp);
-                AddDetails(EstimatedCloseDateToString(), ref temp);
-                AddDetails(ActualCloseDateToString(), ref temp);
+                AddDetails(OpenDateToString(), ref sDetails);
+                AddDetails(DaysOpenToString(), ref sDetails);
+                AddDetails(EstimatedCloseDateToString(), ref sDetails);
+                AddDetails(ActualCloseDateToString(), ref sDetails);
 
-                AddDetails(ProductNamesToString(), ref temp);
+                AddDetails(ProductNamesToString(), ref sDetails);
 
-                AddDetails(AmountToString(), ref temp);
-                AddDetails(GrossMarginToString(), ref temp);
-                AddDetails(TotalCostToString(), ref temp);
-                AddDetails(WeightedTotalToString(), ref temp);
+                AddDetails(AmountToString(), ref sDetails);
+                AddDetails(GrossMarginToString(), ref sDetails);
+                AddDetails(TotalCostToString(), ref sDetails);
+                AddDetails(WeightedTotalToString(), ref sDetails);
 
-                pTaskRec.Details = temp;
+                pTaskRec.Details = sDetails;
             }
         }
 

@@ -346,14 +346,14 @@ namespace PriteTia.ACTCommon
 				// adjacent, as happens with consecutive occurrences of one recurring activity.
 				// Only a recurring record is compared, so distinct to-dos that share a subject
 				// are all kept.
-				ACTTaskRec rec0 = (ACTTaskRec)m_alData[m_alData.Count - 1];
-				if ((rec0 != null) && (rec.RecurFreq > 0) &&
-					(rec.Name.CompareTo(rec0.Name) == 0) && 
-					(rec.RecurPeriod == rec0.RecurPeriod))
+				ACTTaskRec oldRec = (ACTTaskRec)m_alData[m_alData.Count - 1];
+				if ((oldRec != null) && (rec.RecurFreq > 0) &&
+					(rec.Name.CompareTo(oldRec.Name) == 0) && 
+					(rec.RecurPeriod == oldRec.RecurPeriod))
 				{
 					// The existing record is returned instead of the new one, so callers cannot
 					// tell a skip from an add.
-					return rec0;
+					return oldRec;
 				}
 			}
 			// Append a new record

@@ -27,7 +27,7 @@ namespace PriteTia.Common
 		private static extern void SetDebugFilePath( string szDebugPath );
 
 		[DllImport( "CxDebug.dll", EntryPoint = "SetDebugFileName", CharSet = CharSet.Ansi )]
-		private static extern void SetDebugFileName( string szDebugPath );
+		private static extern void SetDebugFileName( string szDebugFile );
 
 		[DllImport( "CxDebug.dll", EntryPoint = "SetDebugLevel", CharSet = CharSet.Ansi )]
 		private static extern void SetDebugLevel( int nLevel );
