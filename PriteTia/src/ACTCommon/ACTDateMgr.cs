@@ -503,7 +503,7 @@ namespace PriteTia.ACTCommon
 					pRecord.IsPrivate = pActivity.IsPrivate;
 					pRecord.CreateDate = pActivity.CreateDate.ToOADate();
 					pRecord.EditDate = pActivity.EditDate.ToOADate();
-					pRecord.Priority = (int)pActivity.PriorityId;
+					pRecord.Priority = pActivity.PriorityId;
 					pRecord.RecurDay = pActivity.RecurDay;
 					pRecord.RecurDayType = (int)pActivity.RecurDayType;
 					pRecord.RecurEndDate = pActivity.RecurEndDate.ToOADate();

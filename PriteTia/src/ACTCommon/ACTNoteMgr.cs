@@ -311,7 +311,7 @@ namespace PriteTia.ACTCommon
 				m_pFile.WriteInt32(nCount);
 				for(i=0; i<nCount; i++)
 				{
-					ACTNoteRec pRec=(ACTNoteRec)GetRecord(i);
+					ACTNoteRec pRec=GetRecord(i);
 					if(pRec!=null)
 					{
 						pRec.SaveToFile(m_pFile);
@@ -492,7 +492,7 @@ namespace PriteTia.ACTCommon
                 // again.
                 for (i = 0; i < m_alData.Count; i++)
                 {
-                    ACTNoteRec pRec = (ACTNoteRec)GetRecord(i);
+                    ACTNoteRec pRec = GetRecord(i);
                     // Only write-type records act: status new creates a note, status modified
                     // replaces the text of the note with the record's ID. Every other combination
                     // is ignored.

@@ -67,8 +67,7 @@ namespace PriteTia.ACTCommon
             if (m_sCompany != null && m_sCompany.Length > 0)
             {
                 //Company: [acct comp name]
-                string sToReturn = "Company: " + m_sCompany;
-                return sToReturn;
+                return "Company: " + m_sCompany;
             }
             return null;
         }
@@ -77,8 +76,7 @@ namespace PriteTia.ACTCommon
             if (m_sContactName != null && m_sContactName.Length > 0)
             {
                 //Contact Name: [primary contact name]
-                string sToReturn = "Contact Name: " + m_sContactName;
-                return sToReturn;
+                return "Contact Name: " + m_sContactName;
             }
             return null;
         }
@@ -87,8 +85,7 @@ namespace PriteTia.ACTCommon
             if (m_sManagerName != null && m_sManagerName.Length > 0)
             {
                 //Manager Name: [primary mgr name]
-                string sToReturn = "Manager Name: " + m_sManagerName;
-                return sToReturn;
+                return "Manager Name: " + m_sManagerName;
             }
             return null;
         }
@@ -97,8 +94,7 @@ namespace PriteTia.ACTCommon
             if (m_sAssociates != null && m_sAssociates.Length > 0)
             {
                 //Associates: [associates names]
-                string sToReturn = "Associates: " + m_sAssociates;
-                return sToReturn;
+                return "Associates: " + m_sAssociates;
             }
             return null;
         }
@@ -107,8 +103,7 @@ namespace PriteTia.ACTCommon
             if (m_sCompetitor != null && m_sCompetitor.Length > 0)
             {
                 //Competitor: [competitor name]
-                string sToReturn = "Competitor: " + m_sCompetitor;
-                return sToReturn;
+                return "Competitor: " + m_sCompetitor;
             }
             return null;
         }
@@ -117,8 +112,7 @@ namespace PriteTia.ACTCommon
             if (m_sReason != null && m_sReason.Length > 0)
             {
                 //Reason: [closed reason name]
-                string sToReturn = "Reason: " + m_sReason;
-                return sToReturn;
+                return "Reason: " + m_sReason;
             }
             return null;
         }
@@ -127,8 +121,7 @@ namespace PriteTia.ACTCommon
             if (m_sProcessName != null && m_sProcessName.Length > 0)
             {
                 //Process: [sales process name]
-                string sToReturn = "Process: " + m_sProcessName;
-                return sToReturn;
+                return "Process: " + m_sProcessName;
             }
             return null;
         }
@@ -137,8 +130,7 @@ namespace PriteTia.ACTCommon
             if (m_sStage != null && m_sStage.Length > 0)
             {
                 //Stage: [sales stage name]
-                string sToReturn = "Stage: " + m_sStage;
-                return sToReturn;
+                return "Stage: " + m_sStage;
             }
             return null;
         }
@@ -183,8 +175,7 @@ namespace PriteTia.ACTCommon
             if (m_nDaysOpen > 0)
             {
                 //Days Open: [no of days]
-                string sToReturn = "Days Open: " + m_nDaysOpen;
-                return sToReturn;
+                return "Days Open: " + m_nDaysOpen;
             }
             return null;
         }
@@ -227,8 +218,7 @@ namespace PriteTia.ACTCommon
             if (m_sProductNames != null && m_sProductNames.Length > 0)
             {
                 //Product(s): [prod names]
-                string sToReturn = "Product(s): " + m_sProductNames;
-                return sToReturn;
+                return "Product(s): " + m_sProductNames;
             }
             return null;
         }
@@ -237,8 +227,7 @@ namespace PriteTia.ACTCommon
             if (m_dblAmount != 0)
             {
                 //Amount: [estimated opp amt]
-                string sToReturn = "Amount: " + m_dblAmount;
-                return sToReturn;
+                return "Amount: " + m_dblAmount;
             }
             return null;
         }
@@ -247,8 +236,7 @@ namespace PriteTia.ACTCommon
             if (m_dblGrossMargin != 0)
             {
                 //Gross Margin: [total margin amt]
-                string sToReturn = "Gross Margin: " + m_dblGrossMargin;
-                return sToReturn;
+                return "Gross Margin: " + m_dblGrossMargin;
             }
             return null;
         }
@@ -257,8 +245,7 @@ namespace PriteTia.ACTCommon
             if (m_dblTotalCost != 0)
             {
                 //Total Cost: [total expenses amt]
-                string sToReturn = "Total Cost: " + m_dblTotalCost;
-                return sToReturn;
+                return "Total Cost: " + m_dblTotalCost;
             }
             return null;
         }
@@ -267,8 +254,7 @@ namespace PriteTia.ACTCommon
             if (m_dblWeightedTotal != 0)
             {
                 //Weighted Total: [weighted total amt]
-                string sToReturn = "Weighted Total: " + m_dblWeightedTotal;
-                return sToReturn;
+                return "Weighted Total: " + m_dblWeightedTotal;
             }
             return null;
         }

@@ -115,8 +115,8 @@ namespace PriteTia.ACTCommon
             {
                 // Writes the same sequence ReadFromFile expects, from Type to IsCompleted; add new
                 // fields at the end on both sides together.
-                pFile.WriteInt32((m_nType));
-                pFile.WriteInt32((m_nStatus));
+                pFile.WriteInt32(m_nType);
+                pFile.WriteInt32(m_nStatus);
 
                 pFile.WriteString(m_sID);
                 pFile.WriteString(m_sName);
@@ -124,14 +124,14 @@ namespace PriteTia.ACTCommon
                 pFile.WriteString(m_sDetails);
                 pFile.WriteDouble(m_dblCreateDate);
                 pFile.WriteDouble(m_dblEditDate);
-                pFile.WriteInt32((m_nPriority));
+                pFile.WriteInt32(m_nPriority);
 
-                pFile.WriteInt32((m_nRecurDay));
-                pFile.WriteInt32((m_nRecurDayType));
-                pFile.WriteInt32((m_nRecurFreq));
-                pFile.WriteInt32((m_nRecurModifier));
-                pFile.WriteInt32((m_nRecurMonth));
-                pFile.WriteInt32((m_nRecurPeriod));
+                pFile.WriteInt32(m_nRecurDay);
+                pFile.WriteInt32(m_nRecurDayType);
+                pFile.WriteInt32(m_nRecurFreq);
+                pFile.WriteInt32(m_nRecurModifier);
+                pFile.WriteInt32(m_nRecurMonth);
+                pFile.WriteInt32(m_nRecurPeriod);
                 pFile.WriteDouble(m_dblRecurEndDate);
 
                 pFile.WriteBool(m_bIsPrivate);
